@@ -61,6 +61,8 @@ public class AdPayCallback : MonoBehaviour
 					}
 					if (callback_Str != null)
 						callback_Str (code [2]);
+					if (callback_Int != null)
+						callback_Int (int.Parse (code [1]));
 					callback_Int = null;
 					callback_Str = null;
 				}

@@ -280,10 +280,12 @@ public class Adunion4Unity
 		int j = PlayerPrefs.GetInt (prefs_str2, 5);
 		if (i > 0) {
 			string str = bike4IconName + i.ToString ();
+			ShowLargeIcon (str);
 			return;
 		}
 		if (j > 0) {
 			string str = bike10IconName + j.ToString ();
+			ShowLargeIcon (str);
 		}
 	}
 
@@ -606,7 +608,7 @@ public class Adunion4Unity
 	{
 		string content = "";
 		foreach (Transform child in trans) {
-			content = child.name + "\n";
+			content += child.name + "\n";
 		}
 		Debug.Log ("+++ GameObject " + trans.name + " children:" + content);
 	}
@@ -617,7 +619,7 @@ public class Adunion4Unity
 		string content = "";
 
 		foreach (Component o in components) {
-			content = o.GetType () + "\n";
+			content += o.GetType () + "\n";
 		}
 
 		Debug.Log ("+++ GameObject " + go.name + " Components:" + content);

@@ -1,0 +1,9 @@
+public class BikeTemplate
+{
+	public readonly string id;
+
+	public BikeTemplate (string id)
+	{
+		this.id = id;
+	}
+}

@@ -1,0 +1,13 @@
+public class NonMonoSingleton<T> where T : class, new ()
+{
+	private static T mInstance;
+
+	public static T Instance {
+		get {
+			if (mInstance == null) {
+				mInstance = new T ();
+			}
+			return mInstance;
+		}
+	}
+}
