@@ -246,6 +246,7 @@ public class Adunion4Unity
 	{
 		if (notLogin) {
 			ShareFB ();
+			notLogin = false;
 		} else {
 			Debug.Log ("+++ Had share today");
 		}
