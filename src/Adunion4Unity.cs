@@ -4,12 +4,12 @@ using System;
 public class Adunion4Unity
 {
 	private static Adunion4Unity mInstance;
-	private readonly string AdndroidAdPackageName = "com.sdkUnity.UnityApiAbuse";
+	private readonly string AndroidAdClassName = "com.sdkUnity.UnityApiAbuse";
 	private readonly string AndroidPayClassName = "pay.unity.UnityPayAbuse";
 	private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
 	private AndroidJavaClass mAndroidAdClass;
 	private AndroidJavaClass mAndroidPayClass;
-	private AndroidJavaObject mAdnroidGameObj;
+	private AndroidJavaObject mAndroidGameObj;
 	private AndroidJavaObject mActivity;
 	private AndroidJavaObject mWindow;
 	public static readonly bool debug = false;
@@ -28,7 +28,7 @@ public class Adunion4Unity
 	private void Init ()
 	{
 		if (mAndroidAdClass == null) {
-			mAndroidAdClass = new AndroidJavaClass (AdndroidAdPackageName);
+			mAndroidAdClass = new AndroidJavaClass (AndroidAdClassName);
 		} 
 
 		if (mAndroidPayClass == null) {
@@ -360,7 +360,7 @@ public class Adunion4Unity
 		int j = PlayerPrefs.GetInt (prefs_str2, 5);
 		if (i > 1) {
 			PlayerPrefs.SetInt (prefs_str1, i - 1);
-			Toast ("The bike " + PRZIE_NAME1 + " left:" + (i - 1) + " to unlock!");
+			Toast ("The bike " + PRIZE_NAME1 + " left:" + (i - 1) + " to unlock!");
 			ShowBikeIcon ();
 			return;
 		}
@@ -371,7 +371,7 @@ public class Adunion4Unity
 		}
 		if (j > 1) {
 			PlayerPrefs.SetInt (prefs_str2, j - 1);
-			Toast ("The bike " + PRZIE_NAME2 + " left:" + (j - 1) + " to unlock!");
+			Toast ("The bike " + PRIZE_NAME2 + " left:" + (j - 1) + " to unlock!");
 			ShowBikeIcon ();
 			return;
 		}
@@ -382,8 +382,8 @@ public class Adunion4Unity
 		}
 	}
 
-	private readonly string PRZIE_NAME1 = "TENDER LOVE";
-	private readonly string PRZIE_NAME2 = "RAGE ROVER";
+	private readonly string PRIZE_NAME1 = "TENDER LOVE";
+	private readonly string PRIZE_NAME2 = "RAGE ROVER";
 
 	public void ActionBike ()
 	{
