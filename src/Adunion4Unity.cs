@@ -280,13 +280,11 @@ public class Adunion4Unity
 		int i = PlayerPrefs.GetInt (prefs_str1, 3);
 		int j = PlayerPrefs.GetInt (prefs_str2, 5);
 		if (i > 0) {
-			string str = bike4IconName + i.ToString ();
-			ShowLargeIcon (str);
+			ShowLargeIcon (bike4IconName + i.ToString ());
 			return;
 		}
 		if (j > 0) {
-			string str = bike10IconName + j.ToString ();
-			ShowLargeIcon (str);
+			ShowLargeIcon (bike10IconName + j.ToString ());
 		}
 	}
 
@@ -344,13 +342,11 @@ public class Adunion4Unity
 		int i = PlayerPrefs.GetInt (prefs_str1, 3);
 		int j = PlayerPrefs.GetInt (prefs_str2, 5);
 		if (i > 0) {
-			string str = bike4IconName + i.ToString ();
-			ShowVideoIcon (str);
+			ShowVideoIcon (bike4IconName + i.ToString ());
 			return;
 		}
 		if (j > 0) {
-			string str = bike10IconName + j.ToString ();
-			ShowVideoIcon (str);
+			ShowVideoIcon (bike10IconName + j.ToString ());
 		}
 	}
 
@@ -436,9 +432,7 @@ public class Adunion4Unity
 	{
 		DateTime startTime = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0, 0));
 
-		long timeStamp = (long)(DateTime.Now-startTime).TotalSeconds;
-
-		return timeStamp;
+		return (long)(DateTime.Now-startTime).TotalSeconds;
 	}
 
 	public static long GetFakeServerTime()
@@ -515,8 +509,7 @@ public class Adunion4Unity
 	//电码界面中exit按钮返回的奖励文字提示
 	public void ShowVideoRewardDlg (string words, int coin)
 	{
-		string s = string.Format (words + "{0}", coin);
-		Toast (s);
+		Toast (string.Format (words + "{0}", coin));
 	}
 
 	#region 奖励IOC
