@@ -487,9 +487,9 @@ public class Adunion4Unity
 	#region Video ICON
 	public bool mainPageTemp = true;
 
-	public bool OnBtnClick (GameObject temp)
+	public bool OnBtnClick (GameObject button)
 	{
-		string btnName = temp.name;
+		string btnName = button.name;
 		Debug.Log ("+ _ + Click " + btnName);
 
 		switch (btnName) {
@@ -527,14 +527,14 @@ public class Adunion4Unity
 		}
 
 		int CoinCount = PlayerPrefs.GetInt ("AdPrize", 1500);
-		string TT = "30";
+		string prizeText = "30";
 		if (CoinCount == 1500) {
-			TT = "15";
+			prizeText = "15";
 		} else if (CoinCount == 2000) {
-			TT = "20";
+			prizeText = "20";
 		}
 
-		ShowVideoIcon ("coin_icon" + TT, "27", x, y, 360, 135, false);
+		ShowVideoIcon ("coin_icon" + prizeText, "27", x, y, 360, 135, false);
 	}
 	 
 	public void ShowVideoIcon (string imgName)
