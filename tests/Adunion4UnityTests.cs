@@ -9,12 +9,11 @@ using pay.unity;
 //the singletons, PlayerPrefs and the stand-ins' fields are shared: one test at a time
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-//one test a job of JOBS.md, numbered as there
-public class JobTests
+public class Adunion4UnityTests
 {
 	private readonly Adunion4Unity ad = Adunion4Unity.Instance;
 
-	public JobTests ()
+	public Adunion4UnityTests ()
 	{
 		PlayerPrefs.DeleteAll ();
 		UnityPayAbuse.paid = false;
@@ -30,7 +29,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job01_StartsBothSdksWithTheCallbackObjects ()
+	public void StartsBothSdksWithTheCallbackObjects ()
 	{
 		Assert.Same (UnityPlayer.currentActivity, UnityApiAbuse.activity);
 		Assert.Same (UnityPlayer.currentActivity, UnityPayAbuse.activity);
@@ -41,7 +40,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job02_BannerShowsAndClosesButNotOnceAdFree ()
+	public void BannerShowsAndClosesButNotOnceAdFree ()
 	{
 		ad.ShowBanner ("top");
 		Assert.Equal ("top", UnityApiAbuse.banner);
@@ -54,7 +53,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job03_FullScreenAdShowsButNotOnceAdFree ()
+	public void FullScreenAdShowsButNotOnceAdFree ()
 	{
 		ad.ShowFullScreenAd ("menu");
 		Assert.Equal ("menu", UnityApiAbuse.fullAd);
@@ -66,7 +65,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job04_VideoCallbackRunsOnceWhenWatchedToTheEnd ()
+	public void VideoCallbackRunsOnceWhenWatchedToTheEnd ()
 	{
 		int runs = 0;
 		WatchVideo (() => runs++);
@@ -79,7 +78,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job05_PaidResultCallsBackAndSetsAdFree ()
+	public void PaidResultCallsBackAndSetsAdFree ()
 	{
 		string product = null;
 		int payId = -1;
@@ -103,14 +102,14 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job06_ExitGameAsksTheQuestion ()
+	public void ExitGameAsksTheQuestion ()
 	{
 		ad.ExitGame ();
 		Assert.Equal ("Are you sure to exit game?", UnityApiAbuse.dialog);
 	}
 
 	[Fact]
-	public void Job07_LoginSharesOnANewDayOnly ()
+	public void LoginSharesOnANewDayOnly ()
 	{
 		int shares = UnityApiAbuse.shares;
 		PlayerPrefs.SetInt ("last_time", DateTime.Now.Day);
@@ -125,7 +124,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job08_MessagesShowTheTextWithTheCoins ()
+	public void MessagesShowTheTextWithTheCoins ()
 	{
 		ad.Toast ("hello");
 		Assert.Equal ("hello", UnityApiAbuse.dialog);
@@ -138,7 +137,7 @@ public class JobTests
 	[InlineData ("coin_icon20", 100, 20, 360, 135)]
 	[InlineData ("bike4_btn3", 84, 97, 315, 192)]
 	[InlineData ("other_icon", 50, 100, 680, 110)]
-	public void Job09_VideoIconShowsWhereItsNamePicks (string name, int x, int y, int w, int h)
+	public void VideoIconShowsWhereItsNamePicks (string name, int x, int y, int w, int h)
 	{
 		ad.ShowVideoIcon (name);
 		Assert.Equal (name, UnityApiAbuse.videoIcon);
@@ -146,7 +145,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job09_BeganTouchInsideTheVideoIconIsAClick ()
+	public void BeganTouchInsideTheVideoIconIsAClick ()
 	{
 		ad.ShowVideoIcon ("helmet_icon");
 		Assert.False (ad.ClickTheSDKImg ("helmet_icon"));
@@ -170,7 +169,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job10_LargeIconOnlyForTheBikeIcons ()
+	public void LargeIconOnlyForTheBikeIcons ()
 	{
 		ad.ShowLargeIcon ("bike10_icon5");
 		Assert.Equal ("bike10_icon5", UnityApiAbuse.largeIcon);
@@ -188,7 +187,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job11_BikeUnlocksAfterItsVideos ()
+	public void BikeUnlocksAfterItsVideos ()
 	{
 		ad.ShowBikeIcon ();
 		Assert.Equal ("bike4_btn3", UnityApiAbuse.videoIcon);
@@ -211,7 +210,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job12_WeaponRewardUnlocksThroughTheLargeIcons ()
+	public void WeaponRewardUnlocksThroughTheLargeIcons ()
 	{
 		ad.ShowWeaponIcon ();
 		Assert.Equal ("bike4_icon3", UnityApiAbuse.largeIcon);
@@ -228,7 +227,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job13_CoinIconSetsTheWeaponRewardOncePerCooldown ()
+	public void CoinIconSetsTheWeaponRewardOncePerCooldown ()
 	{
 		Adunion4Unity.lastIcon = Time.realtimeSinceStartup - Adunion4Unity.cd - 1;
 		ad.ShowCoinIcon (100, 20);
@@ -252,7 +251,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job14_LoadingFlagsFlipAndImagesFollow ()
+	public void LoadingFlagsFlipAndImagesFollow ()
 	{
 		ad.StartShowLoading ();
 		Assert.True (ad.startShow && !ad.stopShow);
@@ -266,7 +265,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job15_DailyBonusOnceADayUpToDaySix ()
+	public void DailyBonusOnceADayUpToDaySix ()
 	{
 		Assert.True (ad.IsCanShowDailyBonus ());
 		ad.SetDailyBonusDayAndTime ();
@@ -280,7 +279,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job16_TimestampsCountSecondsSince1970 ()
+	public void TimestampsCountSecondsSince1970 ()
 	{
 		long utc = DateTimeOffset.UtcNow.ToUnixTimeSeconds ();
 		long offset = (long) TimeZoneInfo.Local.GetUtcOffset (DateTime.Now).TotalSeconds;
@@ -289,7 +288,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job17_SocialSyncAndChatButtonsAreFiltered ()
+	public void SocialSyncAndChatButtonsAreFiltered ()
 	{
 		foreach (string name in new[] { "Button - Social", "Button - Syncronize", "\u0441hatButton" })
 			Assert.False (ad.OnBtnClick (new GameObject { name = name }));
@@ -297,7 +296,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job18_SceneHelpersPrintEveryChildAndHideTheNamed ()
+	public void SceneHelpersPrintEveryChildAndHideTheNamed ()
 	{
 		GameObject root = new GameObject { name = "root" };
 		GameObject a = new GameObject { name = "a" };
@@ -324,7 +323,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job19_RewardMultiplierIsOneOrFour ()
+	public void RewardMultiplierIsOneOrFour ()
 	{
 		bool one = false, four = false;
 		for (int i = 0; i < 200; i++) {
@@ -337,14 +336,14 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job20_SetTextSwapsOnlyTheEqualText ()
+	public void SetTextSwapsOnlyTheEqualText ()
 	{
 		Assert.Equal ("Free", ad.SetText ("0", "0", "Free"));
 		Assert.Equal ("5", ad.SetText ("5", "0", "Free"));
 	}
 
 	[Fact]
-	public void Job21_LockedCoinIconShowsAgain ()
+	public void LockedCoinIconShowsAgain ()
 	{
 		Assert.False (ad.ShowLockIcon ());
 		ad.ShowCoinIcon (100, 1);
@@ -355,7 +354,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job22_FirstEntryOnlyOnce ()
+	public void FirstEntryOnlyOnce ()
 	{
 		Assert.True (ad.StartEnterGame ());
 		Assert.False (ad.StartEnterGame ());
